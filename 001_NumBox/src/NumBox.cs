@@ -104,6 +104,12 @@ namespace NumBox
             set => _AceptaNegativo = value;
         }
 
+        public bool TabEnter
+        {
+            get => _TabEnter;
+            set => _TabEnter = value;
+        }
+
         /// <summary>
         /// At design time the setter stores nothing. Otherwise it keeps only _NumEnteros integer
         /// placeholders, counted from the right without commas, and _NumDecimales decimal ones. Set
@@ -126,7 +132,7 @@ namespace NumBox
                     if (value != "")
                     {
                         // Only 0, #, comma and period are allowed. Anything else throws.
-                        if (Strings.Replace(Strings.Replace(Strings.Replace(Strings.Replace(value, "0", ""), "#", ""), ",", ""), ".", "") != "")
+                        if (!string.IsNullOrEmpty(Strings.Replace(Strings.Replace(Strings.Replace(Strings.Replace(value, "0", ""), "#", ""), ",", ""), ".", "")))
                             throw new ArgumentOutOfRangeException();
 
                         a = Strings.Split(value, ".");
@@ -277,9 +283,9 @@ namespace NumBox
                 if (_Formato != "")
                 {
                     if (Information.IsNumeric(Text))
-                        Text = Strings.Format(Conversions.ToSingle(Text), _Formato);
+                        Text = Strings.Format(Conversions.ToDecimal(Text), _Formato);
                     else if (_ValorPredeterminado != "")
-                        Text = Strings.Format(Conversions.ToSingle(_ValorPredeterminado), _Formato);
+                        Text = Strings.Format(Conversions.ToDecimal(_ValorPredeterminado), _Formato);
                 }
                 else if (!Information.IsNumeric(Text))
                 {

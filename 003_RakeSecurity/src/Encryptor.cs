@@ -11,7 +11,7 @@ namespace Rake.Security
 	public class Encryptor
 	{
 		private static BinaryFormatter Serializer;
-		private static System.Security.Cryptography.ICryptoTransform Transform;
+		private static TripleDES Algorithm;
 		private static byte[] Key;
 		private static byte[] IV;
 		public Encryptor()
@@ -25,7 +25,8 @@ namespace Rake.Security
 			stream.Position = 0L;
 			buffer = (byte[])Array.CreateInstance(typeof(byte), new long[] { stream.Length });
 			stream.Read(buffer, 0, buffer.Length);
-			return Transform.TransformFinalBlock(buffer, 0, buffer.Length);
+			using (ICryptoTransform transform = Algorithm.CreateEncryptor())
+				return transform.TransformFinalBlock(buffer, 0, buffer.Length);
 		}
 		static Encryptor()
 		{
@@ -48,7 +49,7 @@ Key = Key,
 IV = IV
 };
 			algorithm = provider;
-			Transform = algorithm.CreateEncryptor();
+			Algorithm = algorithm;
 		}
 	}
 }
