@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 
@@ -102,6 +103,8 @@ namespace NumBox.Tests
             Assert.Throws<ArgumentOutOfRangeException>(() => box.ValorPredeterminado = "1000");
             Assert.Throws<ArgumentOutOfRangeException>(() => box.ValorPredeterminado = "-1");
             Assert.Throws<ArgumentOutOfRangeException>(() => box.Formato = "#,##0.0x");
+            box.NumEnteros = 9;
+            Assert.Throws<ArgumentOutOfRangeException>(() => box.ValorPredeterminado = "1000000000");
         }
 
         [Fact]
@@ -112,6 +115,9 @@ namespace NumBox.Tests
             Assert.Equal("##0.0", box.Formato);
             box.Formato = "#,##0";
             Assert.Equal("##0.0", box.Formato);
+            box.NumEnteros = 9;
+            Assert.True(Task.Run(() => box.Formato = ",##0").Wait(5000));
+            Assert.Equal(",##0.0", box.Formato);
         }
 
         [Fact]

@@ -76,10 +76,10 @@ namespace NumBox
                     // The upper limit is the largest number the digit limits allow. Example: 3
                     // integers and 2 decimals give 999 + 99/100 = 999.99. The lower limit is
                     // -999.99 when negatives are allowed, otherwise 0.
-                    float a = Conversions.ToSingle(Strings.StrDup(_NumEnteros, "9"));
+                    decimal a = Conversions.ToDecimal(Strings.StrDup(_NumEnteros, "9"));
                     if (_NumDecimales > 0)
-                        a = (float)(a + (Conversions.ToSingle(Strings.StrDup(_NumDecimales, "9")) / Math.Pow(10, _NumDecimales)));
-                    if (Conversions.ToSingle(value) < Conversions.ToSingle(Interaction.IIf(_AceptaNegativo, a * -1, 0)) || Conversions.ToSingle(value) > a)
+                        a = a + (Conversions.ToDecimal(Strings.StrDup(_NumDecimales, "9")) / (decimal)Math.Pow(10, _NumDecimales));
+                    if (Conversions.ToDecimal(value) < Conversions.ToDecimal(Interaction.IIf(_AceptaNegativo, a * -1, 0)) || Conversions.ToDecimal(value) > a)
                         throw new ArgumentOutOfRangeException();
                     _ValorPredeterminado = value;
                 }
@@ -138,11 +138,11 @@ namespace NumBox
                         a = Strings.Split(value, ".");
 
                         // Commas are copied but do not count toward i. Past the start of the
-                        // pattern Mid returns "", so FormatoCad stops growing.
+                        // pattern Mid returns "", so FormatoCad stops growing and i still counts.
                         while (i <= _NumEnteros)
                         {
                             FormatoCad = Strings.Mid(Strings.StrReverse(a[0]), t, 1) + FormatoCad;
-                            if (Strings.Mid(FormatoCad, 1, 1) != ",")
+                            if (Strings.Mid(Strings.StrReverse(a[0]), t, 1) != ",")
                                 i++;
                             t++;
                         }
