@@ -17,7 +17,7 @@ namespace Zenviria.DBScriptsGenerator.Tests
             File.WriteAllText(Path.Combine(source, "a", "views.sql"), "VIEWS");
             File.WriteAllText(Path.Combine(source, "b", "SetupData.sql"), "SETUP");
             File.WriteAllText(Path.Combine(source, "b", "notes.txt"), "NOTES");
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ZenviriaDBScriptsGenerator.exe");
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Zenviria.DBScriptsGenerator.exe");
 
             AppDomain.CurrentDomain.ExecuteAssembly(exe, new[] { source });
 
