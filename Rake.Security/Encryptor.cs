@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Cryptography;
 
@@ -21,35 +20,23 @@ namespace Rake.Security
 		{
 			byte[] buffer;
 			MemoryStream stream = new MemoryStream();
-			Serializer.Serialize(stream, RuntimeHelpers.GetObjectValue(item));
+			Serializer.Serialize(stream, item);
 			stream.Position = 0L;
-			buffer = (byte[])Array.CreateInstance(typeof(byte), new long[] { stream.Length });
+			buffer = new byte[stream.Length];
 			stream.Read(buffer, 0, buffer.Length);
 			using (ICryptoTransform transform = Algorithm.CreateEncryptor())
 				return transform.TransformFinalBlock(buffer, 0, buffer.Length);
 		}
 		static Encryptor()
 		{
-			TripleDES algorithm;
-			byte[] iv;
 			Key = new byte[] { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08, 0x09, 0x0A, 0x0B, 0x0C, 0x0D, 0x0E, 0x0F, 0x10, 0x11, 0x12, 0x13, 0x14, 0x15, 0x16, 0x17, 0x18 };
-			iv = new byte[8];
-			iv[0] = 0x01;
-			iv[1] = 0x02;
-			iv[2] = 0x03;
-			iv[3] = 0x04;
-			iv[4] = 0x05;
-			iv[5] = 0x06;
-			iv[6] = 0x07;
-			iv[7] = 0x08;
-			IV = iv;
+			IV = new byte[] { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08 };
 			Serializer = new BinaryFormatter();
-			var provider = new TripleDESCryptoServiceProvider() {
-Key = Key,
-IV = IV
-};
-			algorithm = provider;
-			Algorithm = algorithm;
+			Algorithm = new TripleDESCryptoServiceProvider
+			{
+				Key = Key,
+				IV = IV
+			};
 		}
 	}
 }
