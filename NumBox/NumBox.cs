@@ -76,10 +76,10 @@ namespace NumBox
                     // The upper limit is the largest number the digit limits allow. Example: 3
                     // integers and 2 decimals give 999 + 99/100 = 999.99. The lower limit is
                     // -999.99 when negatives are allowed, otherwise 0.
-                    decimal a = Conversions.ToDecimal(Strings.StrDup(_NumEnteros, "9"));
+                    decimal maximo = Conversions.ToDecimal(Strings.StrDup(_NumEnteros, "9"));
                     if (_NumDecimales > 0)
-                        a = a + (Conversions.ToDecimal(Strings.StrDup(_NumDecimales, "9")) / (decimal)Math.Pow(10, _NumDecimales));
-                    if (Conversions.ToDecimal(value) < Conversions.ToDecimal(Interaction.IIf(_AceptaNegativo, a * -1, 0)) || Conversions.ToDecimal(value) > a)
+                        maximo = maximo + (Conversions.ToDecimal(Strings.StrDup(_NumDecimales, "9")) / (decimal)Math.Pow(10, _NumDecimales));
+                    if (Conversions.ToDecimal(value) < Conversions.ToDecimal(Interaction.IIf(_AceptaNegativo, maximo * -1, 0)) || Conversions.ToDecimal(value) > maximo)
                         throw new ArgumentOutOfRangeException();
                     _ValorPredeterminado = value;
                 }
@@ -123,7 +123,7 @@ namespace NumBox
             {
                 if (!DesignMode)
                 {
-                    string[] a;
+                    string[] partes;
                     string FormatoCad = "";
                     int i = 1;
                     int t = 1;
@@ -135,14 +135,14 @@ namespace NumBox
                         if (!string.IsNullOrEmpty(Strings.Replace(Strings.Replace(Strings.Replace(Strings.Replace(value, "0", ""), "#", ""), ",", ""), ".", "")))
                             throw new ArgumentOutOfRangeException();
 
-                        a = Strings.Split(value, ".");
+                        partes = Strings.Split(value, ".");
 
                         // Commas are copied but do not count toward i. Past the start of the
                         // pattern Mid returns "", so FormatoCad stops growing and i still counts.
                         while (i <= _NumEnteros)
                         {
-                            FormatoCad = Strings.Mid(Strings.StrReverse(a[0]), t, 1) + FormatoCad;
-                            if (Strings.Mid(Strings.StrReverse(a[0]), t, 1) != ",")
+                            FormatoCad = Strings.Mid(Strings.StrReverse(partes[0]), t, 1) + FormatoCad;
+                            if (Strings.Mid(Strings.StrReverse(partes[0]), t, 1) != ",")
                                 i++;
                             t++;
                         }
@@ -152,8 +152,8 @@ namespace NumBox
                         {
                             if (i == 1)
                                 FormatoCad += ".";
-                            if (Information.UBound(a) > 0)
-                                FormatoCad += Strings.Mid(a[1], i, 1);
+                            if (Information.UBound(partes) > 0)
+                                FormatoCad += Strings.Mid(partes[1], i, 1);
                             else
                                 FormatoCad += "0";
                         }
@@ -204,12 +204,12 @@ namespace NumBox
         {
             try
             {
-                string a;
+                string cadena;
                 int AceptaTecla = pKeyAscii;
                 // Validation runs on the text as it would look after the key, not on the key
                 // alone.
-                a = pKeyAscii == 8 ? EvaluaCadena("", true) : EvaluaCadena(Strings.ChrW(pKeyAscii).ToString(), true);
-                if (!Verifica(a))
+                cadena = pKeyAscii == 8 ? EvaluaCadena("", true) : EvaluaCadena(Strings.ChrW(pKeyAscii).ToString(), true);
+                if (!Verifica(cadena))
                     AceptaTecla = 0;
                 return AceptaTecla;
             }
@@ -260,11 +260,11 @@ namespace NumBox
                 {
                     // Minus signs are dropped before the digits are counted. IsNumeric has already
                     // checked where the sign sits.
-                    string[] a = Strings.Split(Strings.Replace(pCadena, "-", ""), ".");
+                    string[] partes = Strings.Split(Strings.Replace(pCadena, "-", ""), ".");
 
-                    if (Strings.Len(a[0]) > _NumEnteros)
+                    if (Strings.Len(partes[0]) > _NumEnteros)
                         return false;
-                    if (Information.UBound(a) > 0 && Strings.Len(a[1]) > _NumDecimales)
+                    if (Information.UBound(partes) > 0 && Strings.Len(partes[1]) > _NumDecimales)
                         return false;
                 }
                 else
